@@ -22,10 +22,10 @@ public class EndGame : MonoBehaviour {
 			if(level <= SaveData.LoadLevel()) {
 				var curGold = SaveOptions.GetGold();
 				SaveOptions.SetGold(curGold + 1);
+			} else {
+				SaveData.SaveLevel(level);
 			}
 
-			// Saves this level even if lower than the stored one, which can lower progress.
-			SaveData.SaveLevel(level);
 			StartCoroutine(Reload(7));
 
 		}

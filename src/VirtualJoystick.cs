@@ -82,8 +82,8 @@ public class VirtualJoystick : MonoBehaviour, IDragHandler, IPointerUpHandler, I
 	}
 
 	public float Vertical() {
-		if (inputVector.z != 0) {
-			return inputVector.z;
+		if (inputVector.y != 0) {
+			return inputVector.y;
 		} else {
 			return Input.GetAxis("Vertical");
 		}
