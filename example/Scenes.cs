@@ -14,8 +14,10 @@ public static class Scenes {
 
 	public static void Register() {
 		Engine.scenes["MainMenu"] = MainMenu;
-		Engine.scenes["Level1"] = () => Level(1);
-		Engine.scenes["Level2"] = () => Level(2);
+		for (int i = 1; i <= 3; i++) {
+			int level = i;
+			Engine.scenes["Level" + level] = () => Level(level);
+		}
 		Engine.scenes["Generated"] = Generated;
 		Engine.scenes["TestCenterOfMass"] = () => Make("Rig").AddComponent<Rigidbody2D>().gameObject.AddComponent<TestCenterOfMass>();
 	}
@@ -52,7 +54,7 @@ public static class Scenes {
 		var menu = Make("MenuCanvas");
 		menu.AddComponent<Canvas>();
 		var loader = menu.AddComponent<LoadLevel>();
-		loader.levels = new[] { "Level1", "Level2" }.Select(scene => Button(scene, menu.transform, () => loader.Load(scene))).ToArray();
+		loader.levels = new[] { "Level1", "Level2", "Level3" }.Select(scene => Button(scene, menu.transform, () => loader.Load(scene))).ToArray();
 		Array.ForEach(loader.levels, l => l.SetActive(false));
 		Button("Rate", menu.transform, loader.ShowRank);
 

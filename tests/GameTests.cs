@@ -159,7 +159,8 @@ public class GameTests {
 		Player.Finish();
 		Engine.Step(360);
 		Assert.Equal(1, SaveOptions.GetGold());
-		Assert.True(GameObject.Find("Level2"));
+		Assert.Equal(2, SaveData.LoadLevel());
+		Assert.True(GameObject.Find("Level3"));
 	}
 
 	[Fact]
