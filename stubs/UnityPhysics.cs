@@ -66,7 +66,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+	public enum AvatarIKGoal { LeftHand, RightHand }
 
 	// Keeps the IK goals it is given; weights, look-at and rotations have nothing to drive here.
 	public class Animator : Behaviour {

@@ -11,7 +11,7 @@ namespace UnityEngine.UI {
 
 	[RequireComponent(typeof(RectTransform))]
 	public class Image : Behaviour {
-		public enum Type { Simple, Sliced, Tiled, Filled }
+		public enum Type { Simple }
 
 		public Color color = new Color(1, 1, 1);
 		public Sprite sprite;
