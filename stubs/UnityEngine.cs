@@ -234,7 +234,7 @@ namespace UnityEngine {
 					Call(b, "Start");
 				}
 				Each("FixedUpdate");
-				foreach (var rb in FindObjects<Rigidbody2D>()) {
+				foreach (var rb in Object.FindObjectsOfType<Rigidbody2D>()) {
 					rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
 				}
 				Each("Update");
@@ -270,8 +270,7 @@ namespace UnityEngine {
 			return g;
 		}
 
-		static T[] FindObjects<T>() where T : Component => Object.FindObjectsOfType<T>();
-		static MonoBehaviour[] Live() => FindObjects<MonoBehaviour>().Where(b => b.enabled).ToArray();
+		static MonoBehaviour[] Live() => Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled).ToArray();
 
 		static void Each(string method) {
 			foreach (var b in Live().Where(b => b.started && b.alive && b.enabled)) {
