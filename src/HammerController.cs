@@ -94,9 +94,8 @@ public class HammerController : MonoBehaviour {
 			xAxisPulse = Mathf.Clamp(xAxisPulse, -maxPulse, maxPulse);
 		}
 
-		// Decays the pulse toward zero; with no zero check it oscillates by
-		// pulseDeathSpeed*deltaTime around zero instead of settling.
-		xAxisPulse = xAxisPulse > 0 ? xAxisPulse - pulseDeathSpeed * Time.deltaTime : xAxisPulse + pulseDeathSpeed * Time.deltaTime;
+		// Decays the pulse toward zero, where it settles.
+		xAxisPulse = Mathf.MoveTowards(xAxisPulse, 0, pulseDeathSpeed * Time.deltaTime);
 
 		// maxPulse caps both the stored pulse and the overall speed.
 		rb.velocity = rb.velocity.magnitude > maxPulse ? rb.velocity.normalized * maxPulse : rb.velocity;

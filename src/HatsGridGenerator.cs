@@ -166,8 +166,8 @@ public class HatsGridGenerator : MonoBehaviour {
 			Image buttonImage = button.GetComponent<Image>();
 			buttonImage.color = selectedColor;
 
-			// Throws if no button was selected before, since this branch has no null check.
-			selectedButtonImage.color = unSelectedColor;
+			if(selectedButtonImage != null)
+				selectedButtonImage.color = unSelectedColor;
 			
 			selectedButtonImage = buttonImage;
 			PutOnHat(currentHatName);

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class Mesh2DCollision : MonoBehaviour {
@@ -9,8 +11,7 @@ public class Mesh2DCollision : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Writes every triangle's vertices in index order as one path, so shared vertices repeat;
-	/// holes or concave outlines may not match the mesh.
+	/// Writes the mesh's outline as one path; a hole or a separate part is left out.
 	/// </summary>
 	private void AddPolyColliderFromMesh(GameObject Object) {
 
@@ -24,16 +25,27 @@ public class Mesh2DCollision : MonoBehaviour {
 
 		int [] tris = Object.GetComponent < MeshFilter > ().mesh.triangles;
 
-		// One point per triangle index: a quad with 6 indices gives 6 points.
-		Vector2[] points = new Vector2[tris.Length];
+		// An edge that a neighbouring triangle runs the other way is inside; the rest is the outline.
+		var edges = new HashSet < (int, int) > ();
 
 		for(int i = 0; i < tris.Length; i++) {
 
-			points[i] = Vector3To2(verts[tris[i]]);
+			var edge = (tris[i], tris[i % 3 == 2 ? i - 2 : i + 1]);
+
+			if(!edges.Remove((edge.Item2, edge.Item1))) edges.Add(edge);
 
 		}
 
-		Object.GetComponent < PolygonCollider2D > ().points = points;
+		// Walks the outline edge to edge: a quad with 6 indices gives its 4 corners.
+		List < Vector2 > points = new List < Vector2 > ();
+
+		for(var e = edges.FirstOrDefault(); edges.Remove(e); e = edges.FirstOrDefault(n => n.Item1 == e.Item2)) {
+
+			points.Add(Vector3To2(verts[e.Item1]));
+
+		}
+
+		Object.GetComponent < PolygonCollider2D > ().points = points.ToArray();
 	}
 
 	private Vector2 Vector3To2(Vector3 v3) {

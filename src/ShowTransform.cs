@@ -68,6 +68,7 @@ public class ShowTransform : NetworkBehaviour
         if (!isLocalPlayer)
         {
             player.transform.position = _playerPos;
+            player.transform.rotation = _playerRot;
 
             hammer.transform.position = _hammerPos;
             hammer.transform.rotation = _hammerRot;
@@ -92,6 +93,7 @@ public class ShowTransform : NetworkBehaviour
             return;
 
         player.transform.position = _playerPos;
+        player.transform.rotation = _playerRot;
 
         hammer.transform.position = _hammerPos;
         hammer.transform.rotation = _hammerRot;

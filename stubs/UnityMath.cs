@@ -87,6 +87,7 @@ namespace UnityEngine {
 	public static class Mathf {
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => Clamp(value, 0, 1);
+		public static float MoveTowards(float current, float target, float maxDelta) => current + Clamp(target - current, -maxDelta, maxDelta);
 	}
 
 	public struct Rect {

@@ -200,6 +200,18 @@ public class GameTests {
 		Assert.True(Player.Click("NoButton"));
 		Assert.False(GameObject.Find("Question(Clone)"));
 		Assert.Equal(0, SaveOptions.GetGold());
+
+		// A bought hat is worn even when no button was selected, as none matched the saved hat.
+		Engine.Reset();
+		SaveOptions.SetGold(1);
+		SaveOptions.BuyHatForCoin("Crown", 1);
+		SaveOptions.SetHat("");
+		Load("MainMenu", false);
+		Player.Click("Shop");
+		Engine.Step();
+		Player.Click(Player.HatButton("Crown"));
+		Assert.Equal(Scenes.selected, ColorOf(Player.HatButton("Crown")));
+		Assert.True(GameObject.Find("Crown"));
 	}
 
 	[Fact]
@@ -301,12 +313,12 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void MeshColliderTakesAPointForEachTriangleIndex() {
+	public void MeshColliderFollowsTheMeshOutline() {
 		Load("Level1");
 		var ground = GameObject.Find("Ground");
 		Assert.NotNull(ground.GetComponent<MeshRenderer>());
 		var mesh = ground.GetComponent<MeshFilter>().mesh;
-		Assert.Equal(mesh.triangles.Select(i => (Vector2)mesh.vertices[i]), ground.GetComponent<PolygonCollider2D>().points);
+		Assert.Equal(mesh.vertices.Select(v => (Vector2)v), ground.GetComponent<PolygonCollider2D>().points);
 	}
 
 	[Fact]
