@@ -40,8 +40,7 @@ public class LevelGenerator : MonoBehaviour {
 		}
 
 		// The first part is placed at startPoint and becomes lastPart for chaining.
-		var o2 = GetRandomObject();
-		o2.position = startPoint.position;
+		GetRandomObject().position = startPoint.position;
 	}
 
 	// Update is called once per frame
@@ -82,9 +81,8 @@ public class LevelGenerator : MonoBehaviour {
 
 	public Transform GetRandomObject() {
 		int index = Random.Range(0, prefabs.Length);
-		string str = prefabs[index].name;
 
-		lastPart = GetFromStack(str, index);
+		lastPart = GetFromStack(prefabs[index].name, index);
 		parts.Add(lastPart);
 
 		return lastPart;
@@ -99,14 +97,14 @@ public class LevelGenerator : MonoBehaviour {
 		pool[obj.name].Push(obj);
 	}
 
-	public Transform GetFromStack(string s, int r) {
+	public Transform GetFromStack(string prefabName, int index) {
 		Transform t;
 
-		if (pool[s].Count > 0) {
-			t = pool[s].Pop();
+		if (pool[prefabName].Count > 0) {
+			t = pool[prefabName].Pop();
 		} else {
-			var g = Instantiate(prefabs[r]);
-			g.name = s;
+			var g = Instantiate(prefabs[index]);
+			g.name = prefabName;
 			t = g.transform;
 		}
 
