@@ -50,15 +50,15 @@ public class HatsGridGenerator : MonoBehaviour {
 	/// Builds rows of coloumnCount buttons and sizes the content height to fit them.
 	/// </summary>
 	public void FillHatsGrid() {
-		Hat[] hatNames = hatsInfo.hats;
-		int size = hatNames.Length;
-		int spawnedRaws = 0;
+		Hat[] hats = hatsInfo.hats;
+		int size = hats.Length;
+		int spawnedRows = 0;
 		// Each row is given the prefab height; rows use their own horizontal layout.
 		var prefabHeight = buttonPrefab.GetComponent<RectTransform>().rect.height;
 
 		VerticalLayoutGroup content = hatsContent.GetComponent<VerticalLayoutGroup>();
 
-		float tpad = content.padding.top;
+		float contentHeight = content.padding.top;
 		float spacing = content.spacing;
 
 		#region items opend
@@ -77,46 +77,46 @@ public class HatsGridGenerator : MonoBehaviour {
 		// Rows needed are ceil(hats/coloumnCount); e.g. 7 hats with 3 columns gives 3 rows, the
 		// last holding 1.
 		while (size > 0) {
-			RectTransform go = new GameObject().AddComponent<RectTransform>();
+			RectTransform row = new GameObject().AddComponent<RectTransform>();
 
-			go.SetParent(hatsContent);
-			go.anchorMax = Vector2.one;
-			go.anchorMin = Vector2.zero;
-			go.localScale = Vector2.one;
+			row.SetParent(hatsContent);
+			row.anchorMax = Vector2.one;
+			row.anchorMin = Vector2.zero;
+			row.localScale = Vector2.one;
 			
 
-			HorizontalLayoutGroup group = go.gameObject.AddComponent<HorizontalLayoutGroup>();
+			HorizontalLayoutGroup group = row.gameObject.AddComponent<HorizontalLayoutGroup>();
 			group.spacing = 10f;
 
-			go.sizeDelta = new Vector2(go.sizeDelta.x, prefabHeight);
+			row.sizeDelta = new Vector2(row.sizeDelta.x, prefabHeight);
 
 			group.childControlHeight = false;
 
 			// Stops early in the final row once id passes the last hat.
-			for (int i = 0; i < coloumnCount && (i + (spawnedRaws * coloumnCount)) < hatNames.Length; i++) {
-				var button = Instantiate(buttonPrefab, go);
+			for (int i = 0; i < coloumnCount && (i + (spawnedRows * coloumnCount)) < hats.Length; i++) {
+				var button = Instantiate(buttonPrefab, row);
 				var text = button.GetComponentInChildren<Text>();
 				// Captured per iteration so each click handler gets its own id.
-				int id = i + (spawnedRaws * coloumnCount);
+				int id = i + (spawnedRows * coloumnCount);
 				var bt = button.GetComponent<Button>();
 				
 				Image buttonImage = button.GetComponent<Image>();
 
-				var im = button.transform.GetChild(0).GetComponent<Image>();
+				var icon = button.transform.GetChild(0).GetComponent<Image>();
 
 				// Child 0 of the button is the icon tinted by ownership; child 1 holds the name
 				// text.
 				if (boughtHats.Contains(hatsInfo.hats[id].name)) {
-					im.color = boughtColor;
+					icon.color = boughtColor;
 					buttonImage.color = unSelectedColor;
 				} else {
-					im.color = notBoughtColor;
+					icon.color = notBoughtColor;
 				}
 
 				buttonImage.type = Image.Type.Simple;
 				buttonImage.preserveAspect = true;
 
-				im.sprite = hatsInfo.hats[id].image;
+				icon.sprite = hatsInfo.hats[id].image;
 
 				var nameText = button.transform.GetChild(1);
 				nameText.GetComponent<Text>().text = hatsInfo.hats[id].name;
@@ -137,13 +137,13 @@ public class HatsGridGenerator : MonoBehaviour {
 			size -= coloumnCount;
 
 			// Content height = top padding + rows*(height+spacing) + one trailing spacing.
-			tpad +=  prefabHeight + spacing;
+			contentHeight +=  prefabHeight + spacing;
 
-			spawnedRaws++;
+			spawnedRows++;
 		}
 
-		tpad += spacing;
-		hatsContent.sizeDelta = new Vector2(hatsContent.sizeDelta.x, tpad);
+		contentHeight += spacing;
+		hatsContent.sizeDelta = new Vector2(hatsContent.sizeDelta.x, contentHeight);
 	}
 
 	/// <summary>
