@@ -95,7 +95,6 @@ public class HatsGridGenerator : MonoBehaviour {
 			// Stops early in the final row once id passes the last hat.
 			for (int i = 0; i < coloumnCount && (i + (spawnedRows * coloumnCount)) < hats.Length; i++) {
 				var button = Instantiate(buttonPrefab, row);
-				var text = button.GetComponentInChildren<Text>();
 				// Captured per iteration so each click handler gets its own id.
 				int id = i + (spawnedRows * coloumnCount);
 				var bt = button.GetComponent<Button>();
