@@ -30,15 +30,15 @@ public class HandController : MonoBehaviour {
 
 		// Same -1..1 remap as the hammer; the body only twists when the stick is past the midpoint
 		// of its active ring.
-		var offset = ((joystick.vectorOffset - 0.5f) * 2);
+		var stickOffset = (joystick.vectorOffset - 0.5f) * 2;
 		
-		if (offset > 0) {
+		if (stickOffset > 0) {
 			float turn = Vector3.Cross(Vector3.up, joystick.inputVector).z;
 			turn = Mathf.Clamp(turn, -1f, 1f);
 
 			// Twist up to bodyRotation degrees about Y, scaled by stick side and how far out it
 			// is.
-			Quaternion delta = Quaternion.Euler(new Vector3(0, bodyRotation * turn * offset, 0));
+			Quaternion delta = Quaternion.Euler(new Vector3(0, bodyRotation * turn * stickOffset, 0));
 			parent.rotation = rotation * delta;
 		
 		} else {
