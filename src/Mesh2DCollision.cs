@@ -13,17 +13,17 @@ public class Mesh2DCollision : MonoBehaviour {
 	/// <summary>
 	/// Writes the mesh's outline as one path; a hole or a separate part is left out.
 	/// </summary>
-	private void AddPolyColliderFromMesh(GameObject Object) {
+	private void AddPolyColliderFromMesh(GameObject obj) {
 
-		if(Object.GetComponent < PolygonCollider2D > () == null) {
+		if(obj.GetComponent < PolygonCollider2D > () == null) {
 
-			Object.AddComponent < PolygonCollider2D > ();
+			obj.AddComponent < PolygonCollider2D > ();
 
 		}
 
-		Vector3[] verts = Object.GetComponent < MeshFilter > ().mesh.vertices;
+		Vector3[] verts = obj.GetComponent < MeshFilter > ().mesh.vertices;
 
-		int [] tris = Object.GetComponent < MeshFilter > ().mesh.triangles;
+		int [] tris = obj.GetComponent < MeshFilter > ().mesh.triangles;
 
 		// An edge that a neighbouring triangle runs the other way is inside; the rest is the outline.
 		var edges = new HashSet < (int, int) > ();
@@ -45,7 +45,7 @@ public class Mesh2DCollision : MonoBehaviour {
 
 		}
 
-		Object.GetComponent < PolygonCollider2D > ().points = points.ToArray();
+		obj.GetComponent < PolygonCollider2D > ().points = points.ToArray();
 	}
 
 	private Vector2 Vector3To2(Vector3 v3) {
